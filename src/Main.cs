@@ -51,6 +51,9 @@ public class Main : MonoBehaviour {
 
 		rateScreen.SetActive(false);
 
+		registerDailyAlarm();
+		registerWeekendAlarm();
+
 		registerPress("main menu");
 	}
 

@@ -11,7 +11,7 @@ public class accelInterface : MonoBehaviour {
 		gameObject.SetActive(true);
 		
 		float value = AdvanceCarController.instance.throttleInput;
-		pointer.transform.localPosition = new Vector3(value*1.5f, 0, -1);
+		pointer.transform.localPosition = new Vector3(0, value*1.5f, -1);
 	}
 
 	public void updateTouch(Vector3 pos) {

@@ -45,6 +45,7 @@ public class carController : RGKCar_C2_ControllerControllerBase{
 	}
 
 	void Awake () {
+		health = maxHealth;
 	}
 
 	public void setSteerLeft (bool value) {

@@ -37,9 +37,9 @@ public class jumpCamera : MonoBehaviour {
 			if (camTimer <= 0f) {
 				Time.timeScale = 1f;
 				eagle.SetActive(false);
-				// When the timer ends, time scale, eagle and trigger are restored.
+				// When the timer ends, time scale, eagle, trigger and the hunter's collider are restored.
 				collider.enabled = true;
-				Main.instance.gameCam.collider.enabled = true;
+				Main.instance.humanControl.collider.enabled = true;
 			} else {
 				eagle.transform.position = eagle.transform.position + eagle.transform.forward * 30f * Time.deltaTime;
 				Main.instance.gameCam.transform.position = cameraPos.transform.position;

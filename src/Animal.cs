@@ -237,7 +237,7 @@ public class Animal : MonoBehaviour
         }
 
         if(runTime > 0){
-          d.y = 0;
+          targetRun.y = 0;
           var target = transform.position + (targetRun.normalized) * speed * Time.deltaTime;
           transform.LookAt(target);
           transform.position = target;

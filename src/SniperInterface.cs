@@ -95,7 +95,7 @@ public class SniperInterface : MonoBehaviour {
 		zoomState = 0;
 		targetFOV = 60;
 		// Entering the scope always starts unzoomed at 60 degrees, whatever zoom was used last.
-		Main.instance.humanControl.aimAlter = 10;
+		Main.instance.humanControl.aimAlter = 30;
 		Main.instance.gameCam.fieldOfView = 60;
 
 		Main.instance.gameScreen.SetActive(false);

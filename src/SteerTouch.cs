@@ -9,7 +9,7 @@ public class SteerTouch : MonoBehaviour {
 	/// <summary>
 	/// Half the screen width becomes the grab radius around the wheel's centre.
 	/// </summary>
-	private float distance = Screen.width;
+	private float distance;
 
 	private float maxRotation = 450f;
 
@@ -19,7 +19,7 @@ public class SteerTouch : MonoBehaviour {
 	private float prevZ;
 
 	void Start() {
-		distance *= 0.5f;
+		distance = Screen.width * 0.5f;
 		Vector3 pos3d = Main.instance.UICam.ScreenCamera.WorldToScreenPoint(transform.position);
 		pos = new Vector2(pos3d.x, pos3d.y);
 	}
@@ -49,6 +49,7 @@ public class SteerTouch : MonoBehaviour {
 					} 
 					break;
 
+					case TouchPhase.Ended:
 					case TouchPhase.Canceled:
 					if ( fingerID == touch.fingerId ) {
 						fingerID = -1;

@@ -91,6 +91,7 @@ public class AdvanceCarController : RGKCar_C2_ControllerControllerBase {
             break;
 
           case TouchPhase.Ended:
+          case TouchPhase.Canceled:
             if(tc.fingerId == steerTouchID){
               steerGUI.gameObject.SetActive(false);
               steerTouchID = -1;

@@ -89,6 +89,7 @@ public class humanController : MonoBehaviour {
 				}
 				break;
 			case TouchPhase.Ended:
+			case TouchPhase.Canceled:
 				if (touch.fingerId == touchID) {
 					touchID = -1;
 				}
@@ -110,8 +111,9 @@ public class humanController : MonoBehaviour {
 
 		transform.Rotate (Vector3.up * rotateHori);
 		rotateHori = 0f;
-		// SimpleMove applies gravity itself and ignores vertical speed.
-		controller.SimpleMove (vec * (300) * Time.deltaTime);
+		// SimpleMove takes a speed per second (5 units, what 300 * deltaTime gave at 60 fps); it applies
+		// gravity itself and ignores vertical speed.
+		controller.SimpleMove (vec * 5f);
 
 		// Update the viewports
 		Main.instance.humanControl.sniperCamera.transform.localRotation = Quaternion.Euler(euler);

@@ -208,9 +208,12 @@ public class CarTests : SceneTest {
 			Engine.Run(0.5f);
 		}
 		Assert.Equal(90, wheel.transform.rotation.eulerAngles.z, 1);
-		Input.touches = new Touch[0];
+		Touch(1, TouchPhase.Ended, 200, 240);
 		Engine.Frame();
 		Assert.Equal(81.9f, wheel.transform.rotation.eulerAngles.z, 1);
+		Input.touches = new Touch[0];
+		Engine.Frame();
+		Assert.Equal(70.1f, wheel.transform.rotation.eulerAngles.z, 1);
 	}
 
 	[Fact]

@@ -129,6 +129,11 @@ public class HuntTests : SceneTest {
 		Vector3 away = rabbit.transform.position - hunter.position;
 		Assert.InRange(away.magnitude, 24, 26);
 		Assert.InRange(away.z, 24, 26);
+
+		float height = rabbit.transform.position.y;
+		hunter.position = rabbit.transform.position + new Vector3(0, -5, -20);
+		Engine.Run(1);
+		Assert.Equal(height, rabbit.transform.position.y, 3);
 	}
 
 	[Fact]

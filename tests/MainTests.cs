@@ -140,6 +140,10 @@ public class MainTests : SceneTest {
 		Example.buttons["accel"].SendMessage("OnMouseUp");
 		Engine.Run(1);
 		Assert.InRange(hunter.position.z, 4.9f, 5.1f);
+
+		Example.buttons["accel"].SendMessage("OnMouseDown");
+		for (int i = 0; i < 30; i++) Engine.Frame(1f / 30);
+		Assert.InRange(hunter.position.z, 9.9f, 10.1f);
 	}
 
 	[Fact]

@@ -147,7 +147,7 @@ public class Main : MonoBehaviour {
 			snipeScreen.gameObject.SetActive(false);
 			gameScreen.SetActive(false);
 
-			menuInterface.setupMenu(0);
+			menuInterface.setupMenu(menuInterfaces.MAIN_MENU);
 
 			showAdvertNow = true;
 
@@ -164,7 +164,7 @@ public class Main : MonoBehaviour {
 			snipeScreen.gameObject.SetActive(false);
 			gameScreen.SetActive(false);
 
-			menuInterface.setupMenu(0);
+			menuInterface.setupMenu(menuInterfaces.MAIN_MENU);
 
 			break;
 
@@ -265,7 +265,7 @@ public class Main : MonoBehaviour {
 			case "exit game":
 
 			showAdvertNow = true;
-			menuInterface.setupMenu(1);
+			menuInterface.setupMenu(menuInterfaces.EXITGAME);
 			break;
 
 			case "screenshot":

@@ -152,12 +152,12 @@ public class SniperInterface : MonoBehaviour {
 	}
 
 	public void kill(int animalID) {
-		// IDs 2, 3 and 5 count as small game, 0, 1 and 4 as deer; any other ID only saves and
-		// checks the first-kill prompt.
+		// Crocodiles, bears and wolves count as small game, rabbits, deer and boars as deer; any
+		// other ID only saves and checks the first-kill prompt.
 		switch ( animalID ) {
-			case 2:
-			case 3:
-			case 5:
+			case Animal.CROC:
+			case Animal.BEAR:
+			case Animal.WOLF:
 				rabbitKilled++;
 				// The upgrade notice is shown only on the exact kill that reaches a target, so it
 				// appears once per threshold.
@@ -175,9 +175,9 @@ public class SniperInterface : MonoBehaviour {
 				PlayerPrefs.SetInt("rabbitKilled", rabbitKilled);
 				updateRabbitCount();
 				break;
-			case 0:
-			case 1:
-			case 4:
+			case Animal.RABBIT:
+			case Animal.DEER:
+			case Animal.BOAR:
 				deerKilled++;
 				if ( deerKilled == deerTarget1 ) {
 					upgradeShowTime = 4;

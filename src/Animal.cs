@@ -123,8 +123,7 @@ public class Animal : MonoBehaviour
 
         // Shown distance is measured from the bullet start, not from the camera used for the
         // 30-unit test.
-        var t = (bulletStartPoint - bulletImpactPoint).magnitude;
-        int r = (int)Mathf.RoundToInt(t);
+        int r = Mathf.RoundToInt((bulletStartPoint - bulletImpactPoint).magnitude);
 
         switch(ID){
           case RABBIT:

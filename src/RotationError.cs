@@ -14,8 +14,6 @@ public class RotationError : MonoBehaviour {
 		// Only the angle from the rotation is used; the axis output is overwritten.
 		checker.rotation.ToAngleAxis(out angle, out axis);
 
-		float dot = Vector3.Angle(checker.up, Vector3.up);
-
 		transform.rotation = checker.rotation;
 		// Copies the checker's rotation and then turns further about local up by that angle.
 		transform.Rotate(Vector3.up*angle);

@@ -55,10 +55,10 @@ public class SniperInterface : MonoBehaviour {
 				deerKillTarget.text = deerTarget1.ToString() + " [+zoom]";
 				// The arrow's x runs from 0 to 1 along the current step, e.g. 20 kills gives
 				// (20-5)/(50-5) = 0.33.
-				deerTargetArrow.localPosition = new Vector3((float)deerKilled/(float)deerTarget1, -0.43f, 0);
+				deerTargetArrow.localPosition = new Vector3((float)deerKilled/deerTarget1, -0.43f, 0);
 			} else {
 				deerKillTarget.text = deerTarget2.ToString() + " [+zoom]";
-				deerTargetArrow.localPosition = new Vector3((float)(deerKilled-deerTarget1)/(float)(deerTarget2-deerTarget1), -0.43f, 0);
+				deerTargetArrow.localPosition = new Vector3((float)(deerKilled-deerTarget1)/(deerTarget2-deerTarget1), -0.43f, 0);
 			}
 			
 			deerKillCurrentTarget.text = deerKilled.ToString();
@@ -77,10 +77,10 @@ public class SniperInterface : MonoBehaviour {
 			
 			if ( rabbitKilled <= rabbitTarget1 ) {
 				rabbitKillTarget.text = rabbitTarget1.ToString() + " [+accuracy]";
-				rabbitTargetArrow.localPosition = new Vector3((float)rabbitKilled/(float)rabbitTarget1, -0.43f, 0);
+				rabbitTargetArrow.localPosition = new Vector3((float)rabbitKilled/rabbitTarget1, -0.43f, 0);
 			} else {
 				rabbitKillTarget.text = rabbitTarget2.ToString() + " [+accuracy]";
-				rabbitTargetArrow.localPosition = new Vector3((float)(rabbitKilled-rabbitTarget1)/(float)(rabbitTarget2-rabbitTarget1), -0.43f, 0);
+				rabbitTargetArrow.localPosition = new Vector3((float)(rabbitKilled-rabbitTarget1)/(rabbitTarget2-rabbitTarget1), -0.43f, 0);
 			}
 			
 			rabbitKillCurrentTarget.text = rabbitKilled.ToString();

@@ -114,9 +114,8 @@ public class carController : RGKCar_C2_ControllerControllerBase{
 	/// post-collision speed.
 	/// </summary>
 	void initGameOver (bool smoking) {
-		float vel = rigidbody.velocity.magnitude;
 		health--;
-		prevSpeed = vel;
+		prevSpeed = rigidbody.velocity.magnitude;
 		isCollision = true;
 		if (health <= 0) {
 			smoke.SetActive(smoking);
@@ -149,7 +148,6 @@ public class carController : RGKCar_C2_ControllerControllerBase{
 		BrakePressed = false;
 		ThrottlePressed = false;
 
-		float tempThrottle = 0f;
 		handbrake = 0f;
 		if (enableInput) {
 			// Brake in reverse or neutral gear presses throttle, which backs the car up.
@@ -168,11 +166,8 @@ public class carController : RGKCar_C2_ControllerControllerBase{
 					BrakePressed = true;
 					handbrake = 1f;
 				}
-			} else {
 			}
 		 }
-		brake = brake;
-		handbrake = handbrake;
 
 		// update the speed and do the collision correction
 		if (isCollision) {

@@ -101,9 +101,9 @@ public class Animal : MonoBehaviour
       bulletImpactPoint = hitPoint;
       camStartPoint = Main.instance.gameCam.transform.position;
       camEndPoint = bulletImpactPoint- (Main.instance.gameCam.transform.forward * 1.5f) + (Vector3.up * 0.008f);
-      var hit = camEndPoint - camStartPoint;
+      var camFlight = camEndPoint - camStartPoint;
       // Shots under 30 units kill at once; longer ones play the slow-motion bullet camera.
-      if(hit.magnitude >= 30){
+      if(camFlight.magnitude >= 30){
         bulletStartPoint = camStartPoint + (Main.instance.gameCam.transform.forward * 0.5f) - (Main.instance.gameCam.transform.up * 0.018f);
         Time.timeScale = 0.1f;
 
@@ -117,7 +117,7 @@ public class Animal : MonoBehaviour
         doDead = true;
         // Flight lasts distance / 300 scaled seconds: 60 units gives 0.2 s, about 2 s real at
         // timeScale 0.1.
-        killCamTimerTarget = hit.magnitude / 300f;
+        killCamTimerTarget = camFlight.magnitude / 300f;
         Main.instance.humanControl.gameObject.SetActive(false);
         Main.instance.snipeScreen.gameObject.SetActive(false);
 

@@ -203,11 +203,11 @@ public class SniperInterface : MonoBehaviour {
 		}
 	}
 
-	float fireRate = 0;
+	float fireCooldown = 0;
 
 	public void fire() {
-		// fireRate is a cooldown: each shot blocks firing for 2.7 seconds.
-		if ( fireRate <= 0 ) {
+		// Each shot blocks firing for 2.7 seconds.
+		if ( fireCooldown <= 0 ) {
 
 			float pitch = 1;
 
@@ -251,7 +251,7 @@ public class SniperInterface : MonoBehaviour {
 
 			Main.instance.sniperSound.pitch = pitch;
 			Main.instance.sniperSound.Play();
-			fireRate = 2.7f;
+			fireCooldown = 2.7f;
 		}
 	}
 
@@ -266,7 +266,7 @@ public class SniperInterface : MonoBehaviour {
 
 		// The cooldown keeps going negative while idle, which has no effect since only <= 0 is
 		// checked.
-		fireRate -= Time.deltaTime;
+		fireCooldown -= Time.deltaTime;
 
 		// Move FOV towards target
 		Main.instance.gameCam.fieldOfView = Mathf.MoveTowards(Main.instance.gameCam.fieldOfView, targetFOV, 300*Time.deltaTime);

@@ -8,7 +8,7 @@ public class humanController : MonoBehaviour {
 	CharacterController controller;
 	public Transform sniperCamera;
 
-	float foward;
+	float forward;
 	float back;
 	float left;
 	float right;
@@ -31,9 +31,9 @@ public class humanController : MonoBehaviour {
 
 	public void setForward (bool value) {
 		if (value) {
-			foward = 1f;
+			forward = 1f;
 		} else {
-			foward = 0f;
+			forward = 0f;
 		}
 	}
 
@@ -62,7 +62,7 @@ public class humanController : MonoBehaviour {
 	}
 
 	void Update () {
-		Vector3 vec = transform.forward * foward;
+		Vector3 vec = transform.forward * forward;
 
 		int tCount = Input.touchCount;
 		if (tCount == 0) {
@@ -98,7 +98,7 @@ public class humanController : MonoBehaviour {
 		}
 
 		// head and body moves
-		if (foward > 0f) {
+		if (forward > 0f) {
 			// Walking advances the head bob phase; Sin gives 0.1 units of height swing.
 			bodyShake += 0.25f;
 		}
